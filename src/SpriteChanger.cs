@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Swaps to the changed sprite only; the default sprite is never restored here.
+/// </summary>
+public class SpriteChanger : MonoBehaviour
+{
+    public Sprite defaultSprite;
+    public Sprite changedSprite;
+
+    public void ChangeSprite()
+    {
+        this.GetComponent<SpriteRenderer>().sprite = changedSprite;
+    }
+}
