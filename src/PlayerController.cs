@@ -197,11 +197,11 @@ public class PlayerController : MonoBehaviour
             // Squared values are compared to avoid a square root, so the radius is squared too.
             // For example, radius 4 gives 16, which matches an enemy 4 units away.
             float sqrDistance = targetDir.sqrMagnitude;
-            // Vector3.Angle returns the full angle from the beam axis, 0 to 180, and this is
-            // compared directly against the light's outer angle.
+            // Vector3.Angle returns the full angle from the beam axis, 0 to 180, and the light's
+            // outer angle is the whole spread of the cone, so it is compared with half of it.
             float Angle = Vector3.Angle(targetDir, forwardDir);
 
-            if (mRadius * mRadius >= sqrDistance && Angle <= mAngle)
+            if (mRadius * mRadius >= sqrDistance && Angle <= mAngle / 2)
             {
                 mainEnemy.IsSeen();
             }
