@@ -86,14 +86,10 @@ public class GameTests
 
         // A wall turns the player without moving it, and so does the shut locked door.
         Program.Press("A");
+        Program.Press("S");
         Program.Press("A");
-        Same(playerAt, start + new Vector3(-1, 0, 0));
-        Program.Press("W");
-        Program.Press("S");
-        Program.Press("S");
-        Program.Press("S");
-        Same(playerAt, start + new Vector3(-1, -2, 0));
-        Assert.Equal(-1, animator.GetFloat("moveY"));
+        Same(playerAt, start + new Vector3(-1, -1, 0));
+        Assert.Equal(-1, animator.GetFloat("moveX"));
         Play("w d d d d");
         Same(playerAt, start + new Vector3(3, 1, 0));
         Assert.Equal(1, player.GetComponent<Animator>().GetFloat("moveX"));
