@@ -141,8 +141,7 @@ public class PlayerController : MonoBehaviour
                 SetDirection(0, -1);
 
             // make a raycast  
-            Vector2 origin = movement;
-            var ray = new Ray(transform.position, origin);
+            var ray = new Ray(transform.position, movement);
 
 
             // test ray
